@@ -12,7 +12,7 @@ namespace ASPRenderingService
     /// </summary>
     public class Canvas : Form
     {
-        public enum Shapes { Triangle, Rectangle, Circle };
+        public enum Shapes { Triangle, Rectangle, Ellipse };
 
         private Shapes myShape;
         private Pen myPen;
@@ -74,7 +74,7 @@ namespace ASPRenderingService
             {
                 switch (myShape)
                 {
-                    case Shapes.Circle: DrawCircle(g);
+                    case Shapes.Ellipse: DrawCircle(g);
                         break;
                     case Shapes.Rectangle: DrawRectangle(g);
                         break;
@@ -86,7 +86,7 @@ namespace ASPRenderingService
             return bmp;
         }
 
-        public Byte[] SaveBitmapAsPngEncodedByteArray()
+        public Byte[] Render()
         {
             Rectangle rect = this.ClientRectangle;
             using (Bitmap bmp = this.DrawToBitmap())
