@@ -14,7 +14,7 @@ namespace ASPRenderingService
     {
         public enum Shapes { Triangle, Rectangle, Ellipse };
 
-        private Shapes myShape;
+        private Shapes myShape = Shapes.Ellipse;
         private Pen myPen;
 
         /// <summary>
