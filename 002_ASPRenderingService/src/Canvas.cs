@@ -43,21 +43,18 @@ namespace ASPRenderingService
         private void DrawRectangle(Graphics g)
         {
             g.Clear(Color.White);
-            // Coordinates use the form's outer Width and Height, while the bitmap is sized from
-            // the client area, so parts of the shape beyond the bitmap's right and bottom edges
-            // are clipped.
-            g.DrawRectangle(myPen, new Rectangle(0, 0, this.Width, this.Height));
+            g.DrawRectangle(myPen, new Rectangle(0, 0, this.ClientSize.Width, this.ClientSize.Height));
         }
         private void DrawTriangle(Graphics g)
         {
             g.Clear(Color.White);
             // Width / 2 is integer division, so a width of 451 puts the apex at 225.
-            g.DrawPolygon(myPen, new PointF[] { new PointF(0, this.Height), new PointF(this.Width, this.Height), new PointF(this.Width / 2, 0) });
+            g.DrawPolygon(myPen, new PointF[] { new PointF(0, this.ClientSize.Height), new PointF(this.ClientSize.Width, this.ClientSize.Height), new PointF(this.ClientSize.Width / 2, 0) });
         }
         private void DrawCircle(Graphics g)
         {
             g.Clear(Color.White);
-            g.FillEllipse(Brushes.Red, 0, 0, this.Width, this.Height);
+            g.FillEllipse(Brushes.Red, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
         }
 
         /// <summary>
