@@ -17,18 +17,15 @@ namespace ASPRenderingService.Tests
         private readonly Process start = Process.Start("bash",
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../start.sh"));
 
+        public const string Url = "http://127.0.0.1:8080/";
+
         public Site()
         {
             for (int i = 0; ; i++)
             {
-                try { Get(""); return; }
+                try { new WebClient().DownloadData(Url); return; }
                 catch (WebException) when (i < 180) { Thread.Sleep(1000); }
             }
-        }
-
-        public static byte[] Get(string query, WebClient client = null)
-        {
-            return (client ?? new WebClient()).DownloadData("http://127.0.0.1:8080/" + query);
         }
 
         public void Dispose()
@@ -40,14 +37,22 @@ namespace ASPRenderingService.Tests
 
     public class RenderingTests : IClassFixture<Site>
     {
-        private static void AssertPixels(Color color, string query, Func<int, int, Point[]> points)
+        /// <summary>
+        /// Checks the pixels of the shape that the query asks for; the points are made from the last column and row.
+        /// </summary>
+        private static void AssertPixels(string query, Func<int, int, Point[]> red, Func<int, int, Point[]> white)
         {
-            using (Bitmap bmp = new Bitmap(new MemoryStream(Site.Get(query))))
+            using (Bitmap bmp = new Bitmap(new MemoryStream(new WebClient().DownloadData(Site.Url + query))))
             {
-                foreach (Point p in points(bmp.Width - 1, bmp.Height - 1))
+                void Check(Color color, Func<int, int, Point[]> points)
                 {
-                    Assert.True(bmp.GetPixel(p.X, p.Y).ToArgb() == color.ToArgb(), query + " at " + p);
+                    foreach (Point p in points(bmp.Width - 1, bmp.Height - 1))
+                    {
+                        Assert.True(bmp.GetPixel(p.X, p.Y).ToArgb() == color.ToArgb(), query + " not " + color.Name + " at " + p);
+                    }
                 }
+                Check(Color.Red, red);
+                Check(Color.White, white);
             }
         }
 
@@ -58,32 +63,31 @@ namespace ASPRenderingService.Tests
         public void EllipseFillsTheImageByDefault(string query)
         {
             // Red in the middle and at the middle of each edge; white in the corners and a quarter along each edge.
-            AssertPixels(Color.Red, query, (r, b) => new[] { new Point(r / 2, b / 2), new Point(r / 2, 0),
-                new Point(r / 2, b), new Point(0, b / 2), new Point(r, b / 2) });
-            AssertPixels(Color.White, query, (r, b) => new[] { new Point(0, 0), new Point(r, 0), new Point(0, b),
-                new Point(r, b), new Point(r / 4, 0), new Point(r / 4, b), new Point(0, b / 4), new Point(r, b / 4) });
+            AssertPixels(query,
+                (r, b) => new[] { new Point(r / 2, b / 2), new Point(r / 2, 0), new Point(r / 2, b), new Point(0, b / 2), new Point(r, b / 2) },
+                (r, b) => new[] { new Point(0, 0), new Point(r, 0), new Point(0, b), new Point(r, b),
+                    new Point(r / 4, 0), new Point(r / 4, b), new Point(0, b / 4), new Point(r, b / 4) });
         }
 
         [Fact]
         public void TriangleHasItsApexAtTheTopMiddleAndItsBaseOnTheBottomRow()
         {
-            AssertPixels(Color.Red, "?shape=TriAngle", (r, b) => new[] { new Point(r / 2, 0), new Point(r / 2, b) });
-            AssertPixels(Color.White, "?shape=TriAngle", (r, b) => new[] { new Point(r / 2, b / 2) });
+            AssertPixels("?shape=TriAngle", (r, b) => new[] { new Point(r / 2, 0), new Point(r / 2, b) },
+                (r, b) => new[] { new Point(r / 2, b / 2) });
         }
 
         [Fact]
         public void RectangleOutlinesAllFourEdges()
         {
-            AssertPixels(Color.Red, "?shape=RECTANGLE", (r, b) => new[] { new Point(r / 2, 0), new Point(r / 2, b),
-                new Point(0, b / 2), new Point(r, b / 2) });
-            AssertPixels(Color.White, "?shape=RECTANGLE", (r, b) => new[] { new Point(r / 2, b / 2) });
+            AssertPixels("?shape=RECTANGLE", (r, b) => new[] { new Point(r / 2, 0), new Point(r / 2, b),
+                new Point(0, b / 2), new Point(r, b / 2) }, (r, b) => new[] { new Point(r / 2, b / 2) });
         }
 
         [Fact]
         public void AnswerIsThePngAlone()
         {
             WebClient client = new WebClient();
-            byte[] png = Site.Get("?shape=triangle", client);
+            byte[] png = client.DownloadData(Site.Url + "?shape=triangle");
             Assert.Equal("image/png", client.ResponseHeaders[HttpResponseHeader.ContentType]);
             Assert.Equal(png.Length - 8, Encoding.ASCII.GetString(png).IndexOf("IEND"));
         }
