@@ -43,6 +43,7 @@ namespace ASPRenderingService
       // Draw a shape.  The Render method encapsulates the drawing
       // and conversion to a PNG image.
       byte[] image = myCanvas.Render();
+      myCanvas.Dispose();
 
       // Put the bytes in the HTTP response.
       Response.BinaryWrite(image);

@@ -119,6 +119,10 @@ namespace ASPRenderingService
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                myPen.Dispose();
+            }
             base.Dispose(disposing);
         }
 
