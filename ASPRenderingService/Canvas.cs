@@ -51,7 +51,7 @@ namespace ASPRenderingService
             // Width / 2 is integer division, so a width of 451 puts the apex at 225.
             g.DrawPolygon(myPen, new PointF[] { new PointF(0, this.ClientSize.Height), new PointF(this.ClientSize.Width, this.ClientSize.Height), new PointF(this.ClientSize.Width / 2, 0) });
         }
-        private void DrawCircle(Graphics g)
+        private void DrawEllipse(Graphics g)
         {
             g.Clear(Color.White);
             g.FillEllipse(Brushes.Red, 0, 0, this.ClientSize.Width, this.ClientSize.Height);
@@ -71,7 +71,7 @@ namespace ASPRenderingService
             {
                 switch (myShape)
                 {
-                    case Shapes.Ellipse: DrawCircle(g);
+                    case Shapes.Ellipse: DrawEllipse(g);
                         break;
                     case Shapes.Rectangle: DrawRectangle(g);
                         break;
@@ -85,7 +85,6 @@ namespace ASPRenderingService
 
         public Byte[] Render()
         {
-            Rectangle rect = this.ClientRectangle;
             using (Bitmap bmp = this.DrawToBitmap())
             {
                 using (MemoryStream ms = new MemoryStream())
